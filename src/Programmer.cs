@@ -522,7 +522,7 @@ bool ProgrammingMessage()
             }
             catch (System.Exception)
             {
-                iStato = StatoConnessione.StandBy;
+                iStato = StatoConnessione.Error;
                 return null;
             }
         }

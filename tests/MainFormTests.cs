@@ -32,13 +32,15 @@ namespace PIC32.USBUpgrade.Tests
             if (scheda != null)
                 scheda.Kill();
             scheda = null;
-            socat.Kill();
+            if (!socat.HasExited)
+                socat.Kill();
             Directory.Delete(cartella, true);
         }
 
         // Apre la finestra come Program, sceglie porta e file e preme Programma;
-        // ritorna la finestra quando lo stato mostra un risultato
-        static MainForm Programma(string porta, string file)
+        // ritorna la finestra quando lo stato mostra un risultato. portaAperta, se data,
+        // viene chiamata una volta appena la porta e' aperta
+        static MainForm Programma(string porta, string file, Action portaAperta = null)
         {
             MainForm form = new MainForm();
             form.Show();
@@ -50,6 +52,11 @@ namespace PIC32.USBUpgrade.Tests
             while (Array.IndexOf(MainForm.TestiRisultato, form.lblStato.Text) == -1 && DateTime.Now < limite)
             {
                 Application.DoEvents();
+                if (portaAperta != null && form.lblStato.Text == "Apertura porta... fatto!")
+                {
+                    portaAperta();
+                    portaAperta = null;
+                }
                 Thread.Sleep(10);
             }
             return form;
@@ -94,6 +101,14 @@ namespace PIC32.USBUpgrade.Tests
             File.WriteAllBytes(cartella + "/firmware.bin", new byte[10]);
             using (MainForm form = Programma(cartella + "/porta", cartella + "/firmware.bin"))
                 Assert.AreEqual("Errore di Timeout", form.lblStato.Text);
+            // La scheda viene scollegata prima del primo messaggio: la scrittura fallisce
+            using (MainForm form = Programma(cartella + "/porta", cartella + "/firmware.bin", () =>
+            {
+                Thread.Sleep(200);
+                socat.Kill();
+                socat.WaitForExit();
+            }))
+                Assert.AreEqual("Eccezione durante la comunicazione", form.lblStato.Text);
         }
     }
 }
