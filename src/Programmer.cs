@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace PIC32.USBUpgrade
 {
-    #region Encaps
+    #region Implementation
 
     internal class Programmer
     {
