@@ -51,15 +51,15 @@ namespace PIC32.USBUpgrade
         #region Important events
 
         // Delegate
-        private ProgEventHandler d;
+        private ProgEventHandler onProgramming;
         public event ProgEventHandler OnProgramming
         {
             // Synchronized locks on the instance, so adding and removing handlers from different
             // threads does not lose subscribers.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { d += value; }
+            add { onProgramming += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { d -= value; }
+            remove { onProgramming -= value; }
         }
 
         #endregion
@@ -152,8 +152,8 @@ namespace PIC32.USBUpgrade
                 MainForm.Invoke(apt, new object[] { " errore!" });
                 // A port error is reported, but the method goes on only if the port turns out to
                 // be open.
-                if (d != null)
-                    d(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming, TYPE_RESULT.PortError));
+                if (onProgramming != null)
+                    onProgramming(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming, TYPE_RESULT.PortError));
             }
 
 
@@ -182,23 +182,23 @@ namespace PIC32.USBUpgrade
                     {
                         MainForm.SerialPort.Close();
                         while (MainForm.SerialPort.IsOpen == true) ;
-                        if (d != null)
-                            d(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming, TYPE_RESULT.Ok));
+                        if (onProgramming != null)
+                            onProgramming(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming, TYPE_RESULT.Ok));
                         return;
                     }
                     // Se fallisce e il timeout
                     MainForm.SerialPort.Close();
                     while (MainForm.SerialPort.IsOpen == true) ;
-                    if (d != null)
+                    if (onProgramming != null)
                     {
                         if (iStato == StatoConnessione.Error)
-                            d(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming,
+                            onProgramming(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming,
                                                                     TYPE_RESULT.Error));
                         else if (iStato == StatoConnessione.DeviceError)
-                            d(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming,
+                            onProgramming(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming,
                                                                     TYPE_RESULT.DeviceError));
                         else
-                            d(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming,
+                            onProgramming(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming,
                                                                     TYPE_RESULT.TimeoutError));
                     }
                 }
@@ -206,8 +206,8 @@ namespace PIC32.USBUpgrade
                 {
                     MainForm.SerialPort.Close();
                     MainForm.Invoke(spt, new object[] { "Errore di programmazione!" });
-                    if (d != null)
-                        d(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming, TYPE_RESULT.Error));
+                    if (onProgramming != null)
+                        onProgramming(this, new ProgEventArgs(TYPE_EVENT.MessageProgramming, TYPE_RESULT.Error));
                 }
             }
         }
