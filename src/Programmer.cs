@@ -323,7 +323,7 @@ bool ProgrammingMessage()
 {
 	DelegateBoolParameter sv = new DelegateBoolParameter( MainForm.SetVisible );
 	DelegateIntParameter smv = new DelegateIntParameter( MainForm.SetMaxValue );
-	DelegateIntParameter sv2 = new DelegateIntParameter( MainForm.SetValue );
+	DelegateIntParameter sval = new DelegateIntParameter( MainForm.SetValue );
 	DelegateVoidParameter iv = new DelegateVoidParameter( MainForm.IncValue );
 	DelegateStringParameter spt = new DelegateStringParameter( MainForm.SetText );
 	DelegateStringParameter apt = new DelegateStringParameter( MainForm.AddText );
@@ -369,7 +369,7 @@ bool ProgrammingMessage()
                 // bytes gives 1000 / 128 = 7, 7 / 2 = 3, plus 1 = 4 steps.
                 messaggio_count = (flusso_messaggio.Length / datalen) / 2 + 1;
                 MainForm.Invoke(smv, new object[] { messaggio_count });
-                MainForm.Invoke(sv2, new object[] { percentuale });
+                MainForm.Invoke(sval, new object[] { percentuale });
 
                 // Invia per step
                 while (j < flusso_messaggio.Length)
@@ -445,7 +445,7 @@ bool ProgrammingMessage()
                 i += count + 6;
 
                 // Incremento della progressbar
-                MainForm.Invoke(sv2, new object[] { messaggio_count });
+                MainForm.Invoke(sval, new object[] { messaggio_count });
 			}
 		}
 		catch (System.Exception)
