@@ -306,7 +306,7 @@ namespace PIC32.USBUpgrade
                     // This reads the 3-byte little-endian length from the header written by
                     // LoadBinData. It then skips the header plus the data to reach the next
                     // header.
-                    count = (int)((buffer[i + 5] <<16) + (buffer[i + 4] << 8) + buffer[i + 3]); 
+                    count = (buffer[i + 5] <<16) + (buffer[i + 4] << 8) + buffer[i + 3]; 
                     n++;
                     i += count + 6;
                 }
@@ -343,9 +343,9 @@ bool ProgrammingMessage()
 			while( i < Buffer.GetUpperBound(0) ) 
 			{
 				// Calcolo dell'indirizzo
-				int indirizzo = (int)((Buffer[i + 2] << 16) + (Buffer[i + 1] << 8) + Buffer[i]);
+				int indirizzo = (Buffer[i + 2] << 16) + (Buffer[i + 1] << 8) + Buffer[i];
 				// Calcolo del numero di byte da programmare
-				int count = (int)((Buffer[i + 5] << 16) + (Buffer[i + 4] << 8) + Buffer[i + 3]);
+				int count = (Buffer[i + 5] << 16) + (Buffer[i + 4] << 8) + Buffer[i + 3];
 				n++;
 		
 				// Ritardo per dar modo ai processi secondari di rinfrescarsi
