@@ -74,8 +74,8 @@ namespace PIC32.USBUpgrade
 
             // Avvio del Timer
             timer = new System.Threading.Timer(new TimerCallback(timer_OnTimer));
-            // The timer is created disarmed. Each wait arms it as a one-shot with Change(ms, -1).
-            timer.Change(-1, 1000);
+            // The timer is created disarmed. Each wait arms it as a one-shot with Change(ms, Timeout.Infinite).
+            timer.Change(Timeout.Infinite, 1000);
         }
 
         public void DataProgramming()
@@ -227,7 +227,7 @@ namespace PIC32.USBUpgrade
                 // WriteComm.
                 WriteComm(new byte[] { 0x01, 0x00, 0x00, 0x01, 0x03, 0x05, 0x00 });
                 // The first reply may take up to 6 s. Partial data extends the wait to 10 s.
-                timer.Change(6000, -1);
+                timer.Change(6000, Timeout.Infinite);
                 string strRx;
                 while (iStato == StatoConnessione.WaitRxData)
                 {
@@ -239,7 +239,7 @@ namespace PIC32.USBUpgrade
                         sbRisposta.Append(strRx);
                         // A reply counts as complete only once ".\r\n" has been received.
                         if (sbRisposta.ToString().IndexOf(".\r\n") == -1)
-                            timer.Change(10000, -1);
+                            timer.Change(10000, Timeout.Infinite);
                         else
                         {
                             MainForm.Invoke(apt, new object[] { " fatto!" });
@@ -248,7 +248,7 @@ namespace PIC32.USBUpgrade
                     }
                 }
                 // Disattiva il timer
-                timer.Change(-1, 1000);
+                timer.Change(Timeout.Infinite, 1000);
                 if (iStato == StatoConnessione.StandBy)
                     return true;
             }
@@ -266,7 +266,7 @@ namespace PIC32.USBUpgrade
                 // This is the end command. The wait is 3 s, and unlike the start it is not
                 // extended when partial data arrives.
                 WriteComm(new byte[] { 0x01, 0x00, 0x00, 0x01, 0x05, 0x07, 0x00 });
-                timer.Change(3000, -1);
+                timer.Change(3000, Timeout.Infinite);
                 string strRx;
                 while (iStato == StatoConnessione.WaitRxData)
                 {
@@ -284,7 +284,7 @@ namespace PIC32.USBUpgrade
                     }
                 }
                 // Disattiva il timer
-                timer.Change(-1, 1000);
+                timer.Change(Timeout.Infinite, 1000);
                 if (iStato == StatoConnessione.StandBy)
                     return true;
             }
@@ -399,7 +399,7 @@ bool ProgrammingMessage()
                     WriteComm(buf);
 
                     // Inizializzazione del Timer
-                    timer.Change(3000, -1);
+                    timer.Change(3000, Timeout.Infinite);
 
                     // Mentre attende una risposta
                     while (iStato == StatoConnessione.WaitRxData)
@@ -412,7 +412,7 @@ bool ProgrammingMessage()
                             // While a reply is still incomplete, each new chunk of data extends
                             // the timeout to 10 s.
                             if (sbRisposta.ToString().IndexOf(".\r\n") == -1)
-                                timer.Change(10000, -1);
+                                timer.Change(10000, Timeout.Infinite);
                             else
                                 iStato = StatoConnessione.StandBy;
                         }
@@ -455,7 +455,7 @@ bool ProgrammingMessage()
 			iStato = StatoConnessione.Error;
 		}
 		// Disattiva il timer
-		timer.Change(-1, 1000);
+		timer.Change(Timeout.Infinite, 1000);
 
 		// Success 
 		if( iStato == StatoConnessione.StandBy )
@@ -534,7 +534,7 @@ bool ProgrammingMessage()
         {
             // The timer disarms itself so that it fires only once per wait. Setting Timeout then
             // ends whichever wait loop is running.
-            timer.Change(-1, 1000);
+            timer.Change(Timeout.Infinite, 1000);
             iStato = StatoConnessione.Timeout;
         }
 
