@@ -101,12 +101,12 @@ namespace PIC32.USBUpgrade
         void LoadBinData()
         {
             // Raw data -> size = Buffer.Length
-            BinaryReader hexReader = new System.IO.BinaryReader(new MemoryStream(BufferData));
+            BinaryReader binReader = new System.IO.BinaryReader(new MemoryStream(BufferData));
             // The buffer holds a 6-byte header followed by the raw data: 3 bytes of address, then
             // 3 bytes of length, both least significant byte first.
             Buffer = new byte[BufferData.Length + 6];
-            hexReader.Read(Buffer, 6, BufferData.Length);
-            hexReader.Close();
+            binReader.Read(Buffer, 6, BufferData.Length);
+            binReader.Close();
 
             // Convert data address
             string strHex = string.Format("{0:x6}", 0).ToUpper();
